@@ -77,7 +77,7 @@ namespace BrightIdeasSoftware
 
         public void AddObjects(ICollection modelObjects)
         {
-            _objects.AddRange(modelObjects.Cast<object>());
+            _objects.AddRange(modelObjects?.Cast<object>() ?? new object[0]);
             BuildList();
         }
 
