@@ -27,7 +27,7 @@ namespace QCUI.Services
             _document = document;
             _quantityItems = quantityItems;
             // ClassName values from the item data are resolved as types in this loaded assembly.
-            _assembly= Assembly.LoadFrom("C:\\Program Files\\Autodesk\\Revit 2018\\RevitAPI.dll");
+            _assembly= typeof(Document).Assembly;
         }
 
         public Calculator(Document document, BindableCollection<QuotaItemDisplayModel> quatoItems, BindableCollection<QuantityItemDisplayModel> quantityItems)
@@ -35,7 +35,7 @@ namespace QCUI.Services
             _document = document;
             _quantityItems = quantityItems;
             _quatoItems = quatoItems;
-            _assembly = Assembly.LoadFrom("C:\\Program Files\\Autodesk\\Revit 2018\\RevitAPI.dll");
+            _assembly = typeof(Document).Assembly;
         }
 
         public void Calculate()

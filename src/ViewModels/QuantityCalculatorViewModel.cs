@@ -14,7 +14,7 @@ namespace QCUI.ViewModels
     public class QuantityCalculatorViewModel : Screen
     {
         private Document _document;
-        private string _connectionString = "Server=10.193.217.38;DataBase=QuantityCalculator;uid=sa;pwd=YOUR_PASSWORD";
+        private string _connectionString = Properties.Settings.Default.QuantityCalculatorConnectionString;
         /// <summary>
         /// Holds the same item objects as QuantityItems, so the export sees the quantities that
         /// Calculate wrote. Items added to QuantityItems later are not included.

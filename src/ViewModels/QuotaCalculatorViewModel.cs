@@ -16,7 +16,7 @@ namespace QCUI.ViewModels
     /// </summary>
     public class QuotaCalculatorViewModel : Screen
     {
-        private string _connectionString = "Server=10.193.217.38;DataBase=QuantityCalculator;uid=sa;pwd=YOUR_PASSWORD";
+        private string _connectionString = Properties.Settings.Default.QuantityCalculatorConnectionString;
         private Document _document;
 
         private List<QuotaItemDisplayModel> _displayModels;
@@ -131,6 +131,7 @@ namespace QCUI.ViewModels
 
         public void ExportToExcel()
         {
+            new ExcelExporter(new List<QuantityItemDisplayModel>(_displayModels), "定额计算").ExportToExcel();
         }
 
         public void Test()
