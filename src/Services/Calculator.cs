@@ -26,7 +26,7 @@ namespace QCUI.Services
         {
             _document = document;
             _quantityItems = quantityItems;
-            // ClassName values from the item data are resolved as types in this loaded assembly.
+            // ClassName values from the item data are resolved as types in the Revit API assembly.
             _assembly= typeof(Document).Assembly;
         }
 
