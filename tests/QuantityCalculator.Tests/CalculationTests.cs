@@ -79,5 +79,25 @@ namespace QuantityCalculator.Tests
             Assert.Equal(new[] { 22.86, 21.24, 7.5, 3.0 }, screen.QuotaItems.Select(x => x.Quantity));
             Assert.False(screen.CanCalculateQuantity);
         }
+
+        [Fact]
+        public void ClassNamesResolveInDbThenArchitectureAndAFailingItemEndsTheRun()
+        {
+            _document.Add(new Autodesk.Revit.DB.Architecture.Stairs(), BuiltInCategory.OST_Stairs, "钢梯").Set(BuiltInParameter.HOST_AREA_COMPUTED, 100.0);
+            Db.Reset(new[]
+            {
+                new { ItemName = "楼梯面积", ClassName = "Stairs", CategoryId = -2000120, BuiltInParameter = "HOST_AREA_COMPUTED", MeasureUnit = "m2" },
+                new { ItemName = "未知类", ClassName = "NoSuchClass", CategoryId = -2000011, BuiltInParameter = "CURVE_ELEM_LENGTH", MeasureUnit = "m" },
+                new { ItemName = "未知单位", ClassName = "Wall", CategoryId = -2000011, BuiltInParameter = "CURVE_ELEM_LENGTH", MeasureUnit = "个" },
+                new { ItemName = "未知参数", ClassName = "Wall", CategoryId = -2000011, BuiltInParameter = "NO_SUCH_PARAMETER", MeasureUnit = "m" },
+                WallLength
+            });
+            var screen = new QuantityCalculatorViewModel(_document);
+
+            screen.CalculateQuantity();
+
+            // 100 sq ft of stairs; the wall measured after the unknown parameter is never reached.
+            Assert.Equal(new[] { 9.29, 0, 0, 0, 0 }, screen.QuantityItems.Select(x => x.Quantity));
+        }
     }
 }

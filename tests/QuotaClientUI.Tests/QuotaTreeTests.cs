@@ -70,5 +70,38 @@ namespace QuotaClientUI.Tests
                 Assert.NotNull(Harness.ServerCell(1, 102));
             }
         }
+        [Fact]
+        public void RowsTheServerRefusesToStoreStayChecked()
+        {
+            using (var ui = new Harness())
+            {
+                ui.SelectSurvey(1);
+                new System.Net.WebClient().UploadString(Harness.Url + "api/quotas/103", "DELETE", "");
+                Edit(ui, 103, 3, "30");
+                Edit(ui, 102, 3, "130");
+
+                ui.Get<ToolStripButton>("StoreCheckedBtn").PerformClick();
+                Harness.Pump(() => ui.Log.Split('\n').Count(x => x.Contains("PUT")) == 2);
+
+                Assert.Contains("Request PUT http://127.0.0.1:5870/api/quotas/103, state: False, HTTP status: NotFound", ui.Log);
+                Assert.Equal(new[] { 103 }, ui.QuotaView.CheckedObjects.Cast<object>().Select(x => (int)Harness.Member(x, "QuotaToken")));
+                Assert.Equal(130, (int)Harness.ServerCell(1, 102)["TargetMaximum"]);
+            }
+        }
+
+        [Fact]
+        public void AFailedQuotaRequestKeepsThePreviousTree()
+        {
+            using (var ui = new Harness())
+            {
+                ui.SelectSurvey(1);
+                ui.Server.Dispose();
+                ui.SelectSurvey(2);
+
+                Assert.Equal(new[] { 101, 102, 103 }, ui.QuotaView.Items.Cast<OLVListItem>().Select(x => (int)Harness.Member(x.RowObject, "QuotaToken")));
+                Assert.Equal(1, ui.Window.SelectedSurveyId);
+                Assert.Contains("Request GET http://127.0.0.1:5870/api/surveys/2/quotas, state: False", ui.Log);
+            }
+        }
     }
 }
