@@ -124,23 +124,27 @@ namespace BrightIdeasSoftware
             return target;
         }
 
-        public static Type MemberType(object target, string path)
+        /// <summary>
+        /// The object that holds the path's last member, and that member; nulls when not found.
+        /// </summary>
+        private static (object Owner, MemberInfo Member) Resolve(object target, string path)
         {
             if (string.IsNullOrEmpty(path))
-                return null;
+                return (null, null);
             var names = path.Split('.');
             var owner = names.Length == 1 ? target : Get(target, string.Join(".", names, 0, names.Length - 1));
-            var member = owner == null ? null : Member(owner.GetType(), names[names.Length - 1]);
+            return (owner, owner == null ? null : Member(owner.GetType(), names[names.Length - 1]));
+        }
+
+        public static Type MemberType(object target, string path)
+        {
+            var member = Resolve(target, path).Member;
             return member is PropertyInfo p ? p.PropertyType : (member as FieldInfo)?.FieldType;
         }
 
         public static void Set(object target, string path, object value)
         {
-            if (string.IsNullOrEmpty(path))
-                return;
-            var names = path.Split('.');
-            var owner = names.Length == 1 ? target : Get(target, string.Join(".", names, 0, names.Length - 1));
-            var member = owner == null ? null : Member(owner.GetType(), names[names.Length - 1]);
+            var (owner, member) = Resolve(target, path);
             if (member is PropertyInfo p && p.CanWrite)
                 p.SetValue(owner, value);
             else if (member is FieldInfo f)

@@ -31,8 +31,6 @@ namespace BrightIdeasSoftware
 
         public void Expand(object model) => SetExpanded(model, true);
 
-        public void Collapse(object model) => SetExpanded(model, false);
-
         public void ExpandAll()
         {
             var pending = new Stack<Branch>(Objects.Cast<object>().Select(TreeModel.BranchOf));

@@ -48,8 +48,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<Element> _elements = new List<Element>();
 
-        public string Title { get; set; }
-
         public T Add<T>(T element) where T : Element
         {
             element.Id = new ElementId(_elements.Count + 1);

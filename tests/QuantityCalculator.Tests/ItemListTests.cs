@@ -7,8 +7,8 @@ namespace QuantityCalculator.Tests
 {
     public class ItemListTests
     {
-        private readonly Document _document = new Document { Title = "建筑模型" };
-        private readonly Document _linked = new Document { Title = "结构模型" };
+        private readonly Document _document = new Document();
+        private readonly Document _linked = new Document();
 
         public ItemListTests()
         {
