@@ -58,15 +58,15 @@ namespace QCUI
 				MaxLatency = maxLatency;
 				AutoCommit = autoCommit;
 
-				// The tick count is truncated to int for the seed. Every interview in this mission
-				// draws from this one generator.
+				// The tick count is truncated to int for the seed. Interviews run on pool threads at
+				// once, so each draws from its own generator, seeded from this one.
 				Random rndGenerator = new Random((int)DateTime.Now.Ticks);
 
 				for (int i = 0; i < totalInterviews; i++)
 				    Work.Add(new Interview(
 					    surveyId, rndGenerator.Next(1000, Int32.MaxValue), 
 						minLatency, maxLatency, AutoCommit, 
-						responses, rndGenerator));
+						responses, new Random(rndGenerator.Next())));
 
 			}
 
@@ -392,7 +392,7 @@ namespace QCUI
 			{
 				// Only checked rows are posted, in displayed group order. The commit below is sent
 				// only if every posted check was granted.
-				foreach (var group in Questionaire.OLVGroups)
+				foreach (var group in Questionaire.OLVGroups.TakeWhile(g => succeded))
 					foreach (var item in group.Items.Where(x => ((QuotaClientUI.SurveyStruct)x.RowObject).Tagged == true))
 					{
 						succeded &= PostOutcome(panelId, interviewId, ((QuotaClientUI.SurveyStruct)item.RowObject).QuestionId, ((QuotaClientUI.SurveyStruct)item.RowObject).ResponseId.Value);
@@ -406,7 +406,7 @@ namespace QCUI
 				RestClient restClient = new RestClient(UIParent.TargetUrl);
 
 				// This uses the raw box text, which passed the integer check above.
-				string requestUri = string.Format("{0}/quotas/commit/{1}/{2}/{3}", UIParent.TargetEndPointPrefix, UIParent.SelectedSurveyId, 0, InterviewId.Text);
+				string requestUri = string.Format("{0}/quotas/commit/{1}/{2}/{3}", UIParent.TargetEndPointPrefix, UIParent.SelectedSurveyId, panelId, InterviewId.Text);
 
 				RestRequest commitRequest = new RestRequest(requestUri, Method.POST);
 

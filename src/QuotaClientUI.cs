@@ -104,10 +104,11 @@ namespace QCUI
                 QuotaView.AllColumns[c].IsEditable = false;
 
             // Status shows completed as a fraction of the maximum. For example, 30 completed
-            // against a maximum of 120 gives 0.25, which the "P" format shows as 25.00 %.
+            // against a maximum of 120 gives 0.25, which the "P" format shows as 25.00 %. A
+            // quota without a maximum or a completed count shows nothing.
             QuotaView.AllColumns.Last().AspectGetter =
-                x => (float)((SurveyQuota)x).Cell.CompletedCount / (float)((SurveyQuota)x).Cell.TargetMaximum;
-            QuotaView.AllColumns.Last().AspectToStringConverter = x => ((float)x).ToString("P");
+                x => ((SurveyQuota)x).Cell.CompletedCount / (float?)((SurveyQuota)x).Cell.TargetMaximum;
+            QuotaView.AllColumns.Last().AspectToStringConverter = x => ((float?)x)?.ToString("P");
 
             QuotaView.CellToolTip.Font = new Font(FontFamily.GenericMonospace, 14);
             QuotaView.CellToolTipGetter = (column, x) =>
@@ -311,9 +312,9 @@ namespace QCUI
 
             ProgressBar.Step = 1;
             ProgressBar.Minimum = 0;
-            // The bar's range is the number of checked rows, and it advances once for each update
-            // the server answers with 200.
-            ProgressBar.Maximum = QuotaView.CheckedObjects.Count;
+            // The bar's range is one start step plus the number of checked rows, and it advances
+            // once for each update the server answers with 200.
+            ProgressBar.Maximum = QuotaView.CheckedObjects.Count + 1;
             ProgressBar.Value = ProgressBar.Minimum;
             ProgressBar.PerformStep();
 
@@ -469,7 +470,7 @@ namespace QCUI
 
             ProgressBar.Step = 1;
             ProgressBar.Minimum = 0;
-            ProgressBar.Maximum = deletables.Count;
+            ProgressBar.Maximum = deletables.Count + 1;
             ProgressBar.Value = ProgressBar.Minimum;
             ProgressBar.PerformStep();
 

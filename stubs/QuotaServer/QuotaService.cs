@@ -17,7 +17,7 @@ namespace QuotaServer
         private readonly HttpListener _listener = new HttpListener();
         private readonly string _prefix;
         private readonly List<Survey> _surveys;
-        private readonly Dictionary<(int Survey, int Interview), List<Quota>> _held = new Dictionary<(int, int), List<Quota>>();
+        private readonly Dictionary<(int Survey, int Panel, int Interview), List<Quota>> _held = new Dictionary<(int, int, int), List<Quota>>();
         private readonly object _sync = new object();
 
         public QuotaService(string url, string prefix, string dataFile)
@@ -101,10 +101,10 @@ namespace QuotaServer
                 case "DELETE quotas/#":
                     return Delete(ids[1].Value);
                 case "GET CheckQuota/#/#/#/#/#" when survey != null:
-                    return (200, Check(survey, ids[3].Value, ids[4].Value, ids[5].Value));
+                    return (200, Check(survey, ids[2].Value, ids[3].Value, ids[4].Value, ids[5].Value));
                 case "POST quotas/commit/#/#/#":
                 case "POST quotas/rollback/#/#/#":
-                    return (200, new { Released = Release(ids[2].Value, ids[4].Value, path[1] == "commit") });
+                    return (200, new { Released = Release(ids[2].Value, ids[3].Value, ids[4].Value, path[1] == "commit") });
                 default:
                     return (404, null);
             }
@@ -130,17 +130,16 @@ namespace QuotaServer
         }
 
         /// <summary>
-        /// The body holds the parent token, policy and limits, as an object or as a JSON string
-        /// that holds the object.
+        /// The body is an object holding the parent token, policy and limits; anything else is a
+        /// bad request.
         /// </summary>
         private (int, object) Update(int token, string body)
         {
             var quota = _surveys.SelectMany(x => x.Quotas).FirstOrDefault(x => x.QuotaToken == token);
             if (quota == null)
                 return (404, null);
-            var update = JToken.Parse(body);
-            if (update.Type == JTokenType.String)
-                update = JToken.Parse((string)update);
+            if (!(JToken.Parse(body) is JObject update))
+                return (400, null);
             quota.Cell.QuotaParentToken = (int?)update["QuotaParentToken"];
             quota.Cell.TargetPolicyId = (int)update["TargetPolicyId"];
             quota.Cell.TargetMinimum = (int?)update["TargetMinimum"];
@@ -162,11 +161,11 @@ namespace QuotaServer
         /// <summary>
         /// Granted while every quota cell of the question and response (a child cell only when the
         /// interview holds its parent) has completed plus running below its maximum; a grant
-        /// raises their running counts and the interview holds them until commit or rollback.
+        /// raises their running counts and the panel's interview holds them until commit or rollback.
         /// </summary>
-        private object Check(Survey survey, int interview, int question, int response)
+        private object Check(Survey survey, int panel, int interview, int question, int response)
         {
-            var key = (survey.Id, interview);
+            var key = (survey.Id, panel, interview);
             var held = _held.TryGetValue(key, out var list) ? list : _held[key] = new List<Quota>();
             var cells = survey.Quotas.Where(x => x.Cell.QuestionId == question && x.Cell.ResponseId == response
                 && (x.Cell.QuotaParentToken == null || held.Any(h => h.QuotaToken == x.Cell.QuotaParentToken))).ToList();
@@ -180,21 +179,21 @@ namespace QuotaServer
             {
                 QuotaToken = cells.FirstOrDefault()?.QuotaToken ?? 0,
                 Status = granted ? 200 : 403,
-                GrantedUrl = granted ? $"/{_prefix}/quotas/commit/{survey.Id}/0/{interview}" : null,
+                GrantedUrl = granted ? $"/{_prefix}/quotas/commit/{survey.Id}/{panel}/{interview}" : null,
                 Granted = granted,
                 OptimisticCount = false
             };
         }
 
         /// <summary>
-        /// Commit moves the interview's held cells from running to completed; rollback moves them
+        /// Commit moves the panel's interview's held cells from running to completed; rollback moves them
         /// from running to incompleted. Returns how many cells were released.
         /// </summary>
-        private int Release(int surveyId, int interview, bool commit)
+        private int Release(int surveyId, int panel, int interview, bool commit)
         {
-            if (!_held.TryGetValue((surveyId, interview), out var held))
+            if (!_held.TryGetValue((surveyId, panel, interview), out var held))
                 return 0;
-            _held.Remove((surveyId, interview));
+            _held.Remove((surveyId, panel, interview));
             foreach (var quota in held)
             {
                 quota.Cell.RunningCount--;

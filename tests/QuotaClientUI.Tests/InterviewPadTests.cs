@@ -47,23 +47,26 @@ namespace QuotaClientUI.Tests
             {
                 var pad = OpenPad(ui, 1);
                 Assert.Equal(new[] { "Gender", "Age", "Region" }, Harness.Get<ObjectListView>(pad, "Questionaire").OLVGroups.Select(x => x.Header));
-                Tick(pad, "Region=South", "Gender=Male", "Age=18-34");
+                Tick(pad, "Region=North", "Gender=Female", "Age=55+");
                 Harness.Get<TextBox>(pad, "InterviewId").Text = "7001";
                 Harness.Get<Button>(pad, "SendBtn").PerformClick();
 
-                Assert.Equal(3, Count(ui.Log, "CheckQuota/1/0/7001/"));
-                Assert.Contains("CheckQuota/1/0/7001/3/2, state: True, HTTP status: OK [{\"QuotaToken\":103,\"Status\":403", ui.Log);
+                // Age 55+ under Female is full, so Region is never asked.
+                Assert.Equal(2, Count(ui.Log, "CheckQuota/1/0/7001/"));
+                Assert.Contains("CheckQuota/1/0/7001/2/3, state: True, HTTP status: OK [{\"QuotaToken\":203,\"Status\":403", ui.Log);
                 Assert.Equal(0, Count(ui.Log, "Request POST"));
-                Assert.Equal(1, (int)Harness.ServerCell(1, 201)["RunningCount"]);
+                Assert.Equal(1, (int)Harness.ServerCell(1, 102)["RunningCount"]);
 
                 Tick(pad, "Region=North", "Gender=Male", "Age=18-34");
+                Harness.Get<TextBox>(pad, "PanelId").Text = "7";
                 Harness.Get<TextBox>(pad, "InterviewId").Text = "7002";
                 Harness.Get<Button>(pad, "SendBtn").PerformClick();
 
-                Assert.Contains("Request POST http://127.0.0.1:5870/api/quotas/commit/1/0/7002, state: True", ui.Log);
+                Assert.Equal(3, Count(ui.Log, "CheckQuota/1/7/7002/"));
+                Assert.Contains("Request POST http://127.0.0.1:5870/api/quotas/commit/1/7/7002, state: True", ui.Log);
                 Assert.Equal(31, (int)Harness.ServerCell(1, 101)["CompletedCount"]);
                 Assert.Equal(13, (int)Harness.ServerCell(1, 201)["CompletedCount"]);
-                Assert.Equal(1, (int)Harness.ServerCell(1, 201)["RunningCount"]);
+                Assert.Equal(0, (int)Harness.ServerCell(1, 201)["RunningCount"]);
             }
         }
 

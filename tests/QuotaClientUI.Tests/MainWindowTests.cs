@@ -57,6 +57,10 @@ namespace QuotaClientUI.Tests
                 Assert.Equal("18-34", young.SubItems[1].Text);
                 Assert.Equal("Token: 201\r\n{Gender}x{Age}\r\n{Q: 1, R: 1}x{Q: 2, R: 1}",
                     tree.CellToolTipGetter(tree.AllColumns[0], young.RowObject));
+
+                // Airport has no maximum, so its Status is left empty.
+                ui.SelectSurvey(2);
+                Assert.Equal("", ui.Row(tree, 112).SubItems[7].Text);
             }
         }
 

@@ -45,7 +45,7 @@ namespace QuotaClientUI.Tests
                 Assert.Equal(55, (int)Harness.ServerCell(1, 201)["TargetMaximum"]);
                 Assert.Equal(101, (int)Harness.ServerCell(1, 201)["QuotaParentToken"]);
                 Assert.Equal(3, (int)Harness.ServerCell(1, 103)["TargetPolicyId"]);
-                Assert.Equal(2, ui.Get<ToolStripProgressBar>("ProgressBar").Value);
+                Assert.Equal(3, ui.Get<ToolStripProgressBar>("ProgressBar").Value);
                 Assert.Contains("Request PUT http://127.0.0.1:5870/api/quotas/201, state: True", ui.Log);
             }
         }
