@@ -45,11 +45,12 @@ namespace QCUI.Services
             // mscorlib, so SpecifiedMethod must live in this assembly.
             Type calc = Type.GetType(currentAssmbelyName);
 
-            // An exception from any item ends the loop. Later items keep their previous Quantity
-            // and nothing is reported.
-            try
+            // An exception from an item leaves that item's Quantity unchanged. The other items are
+            // still measured, and then the exceptions are passed on to the caller together.
+            var failures = new List<Exception>();
+            foreach (QuantityItemDisplayModel quantityItem in _quantityItems)
             {
-                foreach (QuantityItemDisplayModel quantityItem in _quantityItems)
+                try
                 {
                     // Items with ItemTypeId <= 0 and a method name use that method, called on a
                     // new instance built from the item's document. All other items go by
@@ -105,10 +106,13 @@ namespace QCUI.Services
                         }
                     }
                 }
+                catch (Exception e)
+                {
+                    failures.Add(e);
+                }
             }
-            catch (Exception)
-            {
-            }
+            if (failures.Count > 0)
+                throw new AggregateException(failures);
         }
 
         /// <summary>
@@ -158,14 +162,13 @@ namespace QCUI.Services
             // 根据关键字过滤构建
             else if (keyWords?.Count>0)
             {
-                // An element matching several keywords is added once per keyword, so its parameter
-                // is summed that many times.
+                // An element matching several keywords is kept once.
                 var filterElems = new List<Element>();
                 foreach (var keyWord in keyWords)
                 {
                     filterElems.AddRange(elems.Where(x => x.Name.Contains(keyWord)).ToList());
                 }
-                elems = filterElems;
+                elems = filterElems.Distinct().ToList();
             }
 
             // Filter values go through MilliMetersToFeet and are compared with Level.Elevation,

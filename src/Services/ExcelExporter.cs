@@ -27,10 +27,12 @@ namespace QCUI.Services
 
         public void ExportToExcel()
         {
+            Microsoft.Office.Interop.Excel.Application excelApp = null;
+            Workbook excelWorkBook = null;
             try
             {
-                Microsoft.Office.Interop.Excel.Application excelApp = new Microsoft.Office.Interop.Excel.Application();
-                Workbook excelWorkBook = excelApp.Workbooks.Add(System.Reflection.Missing.Value);
+                excelApp = new Microsoft.Office.Interop.Excel.Application();
+                excelWorkBook = excelApp.Workbooks.Add(System.Reflection.Missing.Value);
                 Worksheet sheet = (Worksheet)excelWorkBook.Worksheets[1];
                 // The whole sheet is set to text before writing, so codes keep leading zeros and
                 // quantities are stored as text.
@@ -99,8 +101,9 @@ namespace QCUI.Services
                 saveFileDialog.Filter = "Office 2007 File|*.xlsx|Office 2000-2003 File|*.xls|所有文件|*.*";
                 if (saveFileDialog.ShowDialog() == true)
                 {
+                    // The second filter saves in the 2000-2003 format; the others in the default one.
                     if (saveFileDialog.FileName != "")
-                        excelWorkBook.SaveAs(saveFileDialog.FileName, System.Reflection.Missing.Value,
+                        excelWorkBook.SaveAs(saveFileDialog.FileName, saveFileDialog.FilterIndex == 2 ? (object)XlFileFormat.xlExcel8 : System.Reflection.Missing.Value,
                         System.Reflection.Missing.Value, System.Reflection.Missing.Value,
                         System.Reflection.Missing.Value, System.Reflection.Missing.Value, XlSaveAsAccessMode.xlNoChange,
                         System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflection.Missing.Value,
@@ -111,11 +114,19 @@ namespace QCUI.Services
                 // cancelled dialog leaves FileName empty, so nothing is opened.
                 excelWorkBook.Close(Type.Missing, Type.Missing, Type.Missing);
                 excelApp.Quit();
+                excelApp = null;
                 if (!string.IsNullOrEmpty(saveFileDialog.FileName))
                     Process.Start(saveFileDialog.FileName);
             }
             catch (Exception e)
             {
+                // A failure before Excel quits closes the workbook unsaved and quits Excel, so no
+                // hidden Excel process is left running.
+                if (excelApp != null)
+                {
+                    excelWorkBook?.Close(false, Type.Missing, Type.Missing);
+                    excelApp.Quit();
+                }
                 MessageBox.Show(e.ToString());
                 MessageBox.Show(e.StackTrace);
             }

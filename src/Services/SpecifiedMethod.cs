@@ -129,14 +129,13 @@ namespace QCUI.Services
             if (keyWords.Count > 0)
             {
                 List<FamilyInstance> selectedWindows = new List<FamilyInstance>();
-                // A window whose name matches two keywords is added once for each, and its area is
-                // then summed once for each entry.
+                // A window whose name matches two keywords is kept once.
                 foreach (string keyWord in keyWords)
                 {
                     selectedWindows.AddRange(windowsInstances.Where(x => x.Name.Contains(keyWord)).ToList());
                 }
 
-                windowsInstances = selectedWindows;
+                windowsInstances = selectedWindows.Distinct().ToList();
             }
 
             // 检查窗是否位于指定标高
@@ -331,7 +330,7 @@ namespace QCUI.Services
                 return 0;
             // The first wall's width pads both spans. The box spans only the start points of the
             // wall location curves, so a wall's far end does not widen it.
-            double minDistance = UnitConverter.FeetToMeters(builds[0].Width);
+            double minDistance = builds[0].Width;
             double maxX = builds.Max(x => (((LocationCurve)x.Location).Curve).GetEndPoint(0).X);
 
             double minX = builds.Min(x => (((LocationCurve)x.Location).Curve).GetEndPoint(0).X);
@@ -485,22 +484,26 @@ namespace QCUI.Services
                     foreach (var face in solid.Faces)
                     {
                         var planarFace = face as PlanarFace;
-                        if (planarFace.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, 1)) || planarFace.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, -1)))
+                        if (planarFace == null || planarFace.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, 1)) || planarFace.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, -1)))
                         {
                             continue;
                         }
 
-                        // Every wall touching this face takes away its width times the column
-                        // height from the face area. A face with no neighbouring wall adds nothing
-                        // in this branch.
+                        // A face that walls touch counts once, less each wall's width times the
+                        // column height. A face with no neighbouring wall adds nothing in this
+                        // branch, and curved faces are skipped.
                         var filter = planarFace.GetNeighbors(_document).Excluding(new List<ElementId> { column.Id });
                         var elements = filter.ToElements();
+                        if (elements.Any(e => e is Wall))
+                        {
+                            columnArea += planarFace.Area;
+                        }
                         foreach (var element in elements)
                         {
                             var wall = element as Wall;
                             if (wall != null)
                             {
-                                columnArea += planarFace.Area - wall.Width * height;
+                                columnArea -= wall.Width * height;
                             }
                         }
                     }
@@ -510,26 +513,32 @@ namespace QCUI.Services
                     foreach (var face in solid.Faces)
                     {
                         var planarFace = face as PlanarFace;
-                        if (planarFace.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, 1)) || planarFace.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, -1)))
+                        if (planarFace == null || planarFace.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, 1)) || planarFace.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, -1)))
                         {
                             continue;
                         }
 
                         var filter = planarFace.GetNeighbors(_document).Excluding(new List<ElementId> { column.Id });
                         var elements = filter.ToElements();
+                        if (elements.Any(e => e is Wall))
+                        {
+                            columnArea += planarFace.Area;
+                        }
                         foreach (var element in elements)
                         {
                             var wall = element as Wall;
                             if (wall != null)
                             {
-                                columnArea += planarFace.Area - wall.Width * height;
+                                columnArea -= wall.Width * height;
                             }
                         }
                     }
 
                     // On top of the wall-adjusted faces, an edge column also adds the full area of
-                    // its first face.
-                    columnArea += solid.Faces[0].Area;
+                    // its first flat side face that no element touches.
+                    columnArea += solid.Faces.OfType<PlanarFace>().FirstOrDefault(f =>
+                        !f.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, 1)) && !f.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, -1))
+                        && f.GetNeighbors(_document).Excluding(new List<ElementId> { column.Id }).ToElements().Count == 0)?.Area ?? 0;
                 }
                 else
                 {
@@ -551,21 +560,25 @@ namespace QCUI.Services
                         try
                         {
                             var elements = filter.ToElements();
-                            // An interior face with no neighbouring element counts in full. Each
-                            // neighbouring wall subtracts its width times the column height, and
-                            // neighbours that are not walls add nothing.
+                            // An interior face with no neighbouring element counts in full. A face
+                            // that walls touch counts once, less each wall's width times the column
+                            // height, and neighbours that are not walls add nothing.
                             if (elements.Count == 0)
                             {
                                 columnArea += planarFace.Area;
                             }
                             else
                             {
+                                if (elements.Any(e => e is Wall))
+                                {
+                                    columnArea += planarFace.Area;
+                                }
                                 foreach (var element in elements)
                                 {
                                     var wall = element as Wall;
                                     if (wall != null)
                                     {
-                                        columnArea += planarFace.Area - wall.Width * height;
+                                        columnArea -= wall.Width * height;
                                     }
                                 }
                             }
@@ -653,12 +666,14 @@ namespace QCUI.Services
             double area = 0;
             foreach (var beam in beams)
             {
-                var dir = ((((LocationCurve)beam.Location).Curve) as Line).Direction;
+                var curve = ((LocationCurve)beam.Location).Curve;
+                var dir = curve.ComputeDerivatives(0, true).BasisX.Normalize();
+                var endDir = curve.ComputeDerivatives(1, true).BasisX.Normalize();
                 Solid solid = ElementSolid.GetElementSolid(beam);
                 // Keeps faces that do not face straight down and whose normal is not parallel to
-                // the beam axis, so the bottom face and both end faces are left out while the
-                // sides and top count. The cast to Line gives null for a beam placed on an arc.
-                var faces = solid.GetFacesFromSolid().Where(x => !x.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, -1))).Where(x => x.FaceNormal.CrossProduct(dir).GetLength()>0.001)
+                // the beam axis at either end, so the bottom face and both end faces are left out
+                // while the sides and top count, for a straight beam and for one on an arc.
+                var faces = solid.GetFacesFromSolid().Where(x => !x.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, -1))).Where(x => x.FaceNormal.CrossProduct(dir).GetLength()>0.001 && x.FaceNormal.CrossProduct(endDir).GetLength()>0.001)
                     .ToList();
                 faces.ForEach(x => area+=x.Area);
             }
@@ -681,9 +696,9 @@ namespace QCUI.Services
             }
 
             double elevationBottom = GetCushionBottomElevation();
-            var soilVloume = Math.Round((elevationTop - elevationBottom) * cushionArea, 2);
+            var soilVloume = Math.Round(((elevationTop - elevationBottom) * cushionArea).CubicFeetToCubicMeters(), 2);
             var soilVloumCubicMeter =
-                UnitUtils.Convert(3200.03, DisplayUnitType.DUT_CUBIC_METERS, DisplayUnitType.DUT_CUBIC_FEET);
+                UnitUtils.Convert(soilVloume, DisplayUnitType.DUT_CUBIC_METERS, DisplayUnitType.DUT_CUBIC_FEET);
             return soilVloumCubicMeter;
         }
 
@@ -755,10 +770,10 @@ namespace QCUI.Services
             var maxZ = -UnitConverter.MilliMetersToFeet(3300);
             // CalculateConstructorArea is called here too, so with no walls its 0 removes this
             // term.
-            var otherVolume = CalculateConstructorArea() * (minZ - maxZ);
+            var otherVolume = (CalculateConstructorArea() * (minZ - maxZ)).CubicFeetToCubicMeters();
             var discardEarth = Math.Round(volume1 + volume2 + otherVolume, 2);
             var discardEarthCubicMeter =
-                UnitUtils.Convert(3045.03, DisplayUnitType.DUT_CUBIC_METERS, DisplayUnitType.DUT_CUBIC_FEET);
+                UnitUtils.Convert(discardEarth, DisplayUnitType.DUT_CUBIC_METERS, DisplayUnitType.DUT_CUBIC_FEET);
             return discardEarthCubicMeter;
         }
 
@@ -772,7 +787,7 @@ namespace QCUI.Services
             double excavationVolumn = CalculateEarthExcavation();
             double discardEarth = CalculateDiscardEarth();
             var fillVolumen =
-                UnitUtils.Convert(155, DisplayUnitType.DUT_CUBIC_METERS, DisplayUnitType.DUT_CUBIC_FEET);
+                excavationVolumn - discardEarth;
             return fillVolumen;
         }
     }

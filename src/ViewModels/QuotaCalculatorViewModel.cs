@@ -108,8 +108,6 @@ namespace QCUI.ViewModels
                 }
             }
 
-            TestValue();
-
             // Caliburn.Micro uses this as the guard for CalculateQuantity. It is an auto-property,
             // so the change must be raised by hand to disable the button after one run.
             CanCalculateQuantity = false;

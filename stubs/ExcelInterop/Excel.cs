@@ -9,6 +9,11 @@ namespace Microsoft.Office.Interop.Excel
         xlHAlignCenter = -4108
     }
 
+    public enum XlFileFormat
+    {
+        xlExcel8 = 56
+    }
+
     public enum XlSaveAsAccessMode
     {
         xlNoChange = 1

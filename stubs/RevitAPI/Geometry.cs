@@ -22,6 +22,10 @@ namespace Autodesk.Revit.DB
 
         public static XYZ operator -(XYZ a, XYZ b) => new XYZ(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
 
+        public static XYZ operator +(XYZ a, XYZ b) => new XYZ(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
+
+        public static XYZ operator *(XYZ a, double f) => new XYZ(a.X * f, a.Y * f, a.Z * f);
+
         public XYZ CrossProduct(XYZ o) => new XYZ(Y * o.Z - Z * o.Y, Z * o.X - X * o.Z, X * o.Y - Y * o.X);
 
         public double DotProduct(XYZ o) => X * o.X + Y * o.Y + Z * o.Z;
@@ -47,9 +51,57 @@ namespace Autodesk.Revit.DB
         public XYZ Max { get; set; }
     }
 
+    public class Transform
+    {
+        public XYZ BasisX { get; internal set; }
+    }
+
     public abstract class Curve
     {
         public abstract XYZ GetEndPoint(int index);
+
+        /// <summary>
+        /// Only the first derivative (BasisX) at a parameter from 0 to 1 along the curve.
+        /// </summary>
+        public abstract Transform ComputeDerivatives(double parameter, bool normalized);
+    }
+
+    /// <summary>
+    /// The arc from startAngle to endAngle (radians) of a circle in the plane of xAxis and yAxis.
+    /// </summary>
+    public class Arc : Curve
+    {
+        private readonly XYZ _center;
+        private readonly double _radius;
+        private readonly double _startAngle;
+        private readonly double _endAngle;
+        private readonly XYZ _xAxis;
+        private readonly XYZ _yAxis;
+
+        private Arc(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis)
+        {
+            _center = center;
+            _radius = radius;
+            _startAngle = startAngle;
+            _endAngle = endAngle;
+            _xAxis = xAxis;
+            _yAxis = yAxis;
+        }
+
+        public static Arc Create(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis) =>
+            new Arc(center, radius, startAngle, endAngle, xAxis, yAxis);
+
+        private double Angle(double parameter) => _startAngle + parameter * (_endAngle - _startAngle);
+
+        public override XYZ GetEndPoint(int index) =>
+            _center + _xAxis * (_radius * Math.Cos(Angle(index))) + _yAxis * (_radius * Math.Sin(Angle(index)));
+
+        public override Transform ComputeDerivatives(double parameter, bool normalized)
+        {
+            var angle = Angle(parameter);
+            var tangent = _yAxis * Math.Cos(angle) - _xAxis * Math.Sin(angle);
+            return new Transform { BasisX = tangent * (_radius * (_endAngle - _startAngle)) };
+        }
     }
 
     public class Line : Curve
@@ -68,6 +120,8 @@ namespace Autodesk.Revit.DB
         public XYZ Direction => (_end - _start).Normalize();
 
         public override XYZ GetEndPoint(int index) => index == 0 ? _start : _end;
+
+        public override Transform ComputeDerivatives(double parameter, bool normalized) => new Transform { BasisX = _end - _start };
     }
 
     public abstract class Location
@@ -140,6 +194,25 @@ namespace Autodesk.Revit.DB
         public override double Area => AreaVector.GetLength();
 
         public override XYZ ComputeNormal(UV point) => FaceNormal;
+    }
+
+    /// <summary>
+    /// The curved side of a cylinder: its area and its normal at the UV origin, as given.
+    /// </summary>
+    public class CylindricalFace : Face
+    {
+        private readonly double _area;
+        private readonly XYZ _normal;
+
+        public CylindricalFace(double area, XYZ normal)
+        {
+            _area = area;
+            _normal = normal;
+        }
+
+        public override double Area => _area;
+
+        public override XYZ ComputeNormal(UV point) => _normal;
     }
 
     public class FaceArray : List<Face>

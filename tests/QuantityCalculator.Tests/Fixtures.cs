@@ -55,5 +55,24 @@ namespace QuantityCalculator.Tests
 
         public static Level Level(this Document document, double elevationInMillimetres) =>
             document.Add(new Level { Elevation = elevationInMillimetres / 304.8 });
+
+        private static XYZ P(double x, double y, double z) => new XYZ(x, y, z);
+
+        /// <summary>
+        /// Gives the element the solid of a box, its faces in the order bottom, top, −Y, +Y, −X, +X.
+        /// </summary>
+        public static T Box<T>(this T element, double x0, double y0, double z0, double x1, double y1, double z1) where T : Element
+        {
+            element.Solids.Add(new Solid(new[]
+            {
+                new PlanarFace(P(x0, y0, z0), P(x0, y1, z0), P(x1, y1, z0), P(x1, y0, z0)),
+                new PlanarFace(P(x0, y0, z1), P(x1, y0, z1), P(x1, y1, z1), P(x0, y1, z1)),
+                new PlanarFace(P(x0, y0, z0), P(x1, y0, z0), P(x1, y0, z1), P(x0, y0, z1)),
+                new PlanarFace(P(x0, y1, z0), P(x0, y1, z1), P(x1, y1, z1), P(x1, y1, z0)),
+                new PlanarFace(P(x0, y0, z0), P(x0, y0, z1), P(x0, y1, z1), P(x0, y1, z0)),
+                new PlanarFace(P(x1, y0, z0), P(x1, y1, z0), P(x1, y1, z1), P(x1, y0, z1))
+            }));
+            return element;
+        }
     }
 }
