@@ -117,8 +117,6 @@ namespace Autodesk.Revit.DB
 
         public static Line CreateBound(XYZ start, XYZ end) => new Line(start, end);
 
-        public XYZ Direction => (_end - _start).Normalize();
-
         public override XYZ GetEndPoint(int index) => index == 0 ? _start : _end;
 
         public override Transform ComputeDerivatives(double parameter, bool normalized) => new Transform { BasisX = _end - _start };
