@@ -306,7 +306,7 @@ namespace QCUI
 			Questionaire.AllColumns[3].MaximumWidth = 100;
 
 
-			Questionaire.AddObjects((System.Collections.ICollection)UIParent.Responses);
+			Questionaire.AddObjects(UIParent.Responses);
 			
 			// Rows are grouped by question label and ordered by QuestionId, then ResponseId.
 			// SendBtn_Click posts in this group order.
@@ -336,8 +336,8 @@ namespace QCUI
 			MissionsView.Objects = new List<Mission>();
 
 			PanelId.Text = "0";
-			// Next(5000, 100000) already returns a non-negative value; the id lies in 5000–99999.
-			InterviewId.Text = Math.Abs(new Random((int)DateTime.Now.Ticks).Next(5000, 100000)).ToString();
+			// The id lies in 5000–99999.
+			InterviewId.Text = new Random((int)DateTime.Now.Ticks).Next(5000, 100000).ToString();
 		}
 
 		/// <summary>
@@ -378,7 +378,7 @@ namespace QCUI
 			if (Questionaire.CheckedObjects == null) return;
 
 			int panelId; int interviewId;
-			bool succeded = true;
+			bool succeeded = true;
 
 			PanelId.Enabled = false;
 			InterviewId.Enabled = false;
@@ -386,22 +386,22 @@ namespace QCUI
 			if ( int.TryParse(PanelId.Text, out panelId) == false || int.TryParse(InterviewId.Text, out interviewId) == false)
 			{
 				MessageBox.Show("Invalid integer");
-				succeded = false;
+				succeeded = false;
 			}
 			else
 			{
 				// Only checked rows are posted, in displayed group order. The commit below is sent
 				// only if every posted check was granted.
-				foreach (var group in Questionaire.OLVGroups.TakeWhile(g => succeded))
+				foreach (var group in Questionaire.OLVGroups.TakeWhile(g => succeeded))
 					foreach (var item in group.Items.Where(x => ((QuotaClientUI.SurveyStruct)x.RowObject).Tagged == true))
 					{
-						succeded &= PostOutcome(panelId, interviewId, ((QuotaClientUI.SurveyStruct)item.RowObject).QuestionId, ((QuotaClientUI.SurveyStruct)item.RowObject).ResponseId.Value);
+						succeeded &= PostOutcome(panelId, interviewId, ((QuotaClientUI.SurveyStruct)item.RowObject).QuestionId, ((QuotaClientUI.SurveyStruct)item.RowObject).ResponseId.Value);
 
-						if (succeded == false) break;
+						if (succeeded == false) break;
 					}
 			}
 
-			if (succeded == true && CommitBtn.Checked == true)
+			if (succeeded == true && CommitBtn.Checked == true)
 			{
 				RestClient restClient = new RestClient(UIParent.TargetUrl);
 

@@ -246,7 +246,7 @@ namespace QCUI
             this.InterviewPadBtn.Name = "InterviewPadBtn";
             this.InterviewPadBtn.Size = new System.Drawing.Size(108, 33);
             this.InterviewPadBtn.Text = "Interview Pad (off)";
-            this.InterviewPadBtn.Click += new System.EventHandler(this.InverviewPadBtn_Click);
+            this.InterviewPadBtn.Click += new System.EventHandler(this.InterviewPadBtn_Click);
             // 
             // MainVertSplitter
             // 

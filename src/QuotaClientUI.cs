@@ -407,7 +407,7 @@ namespace QCUI
 
         private InterviewMocker InterviewMocker;
 
-        private void InverviewPadBtn_Click(object sender, EventArgs e)
+        private void InterviewPadBtn_Click(object sender, EventArgs e)
         {
             // Layout of the tool strip is suspended during the text change and is resumed in
             // finally even if opening or closing the window throws.
