@@ -19,7 +19,7 @@ namespace QCUI.Services
     {
         private Document _document;
         private BindableCollection<QuantityItemDisplayModel> _quantityItems;
-        private BindableCollection<QuotaItemDisplayModel> _quatoItems;
+        private BindableCollection<QuotaItemDisplayModel> _quotaItems;
         private Assembly _assembly;
 
         public Calculator(Document document, BindableCollection<QuantityItemDisplayModel> quantityItems)
@@ -30,20 +30,20 @@ namespace QCUI.Services
             _assembly= typeof(Document).Assembly;
         }
 
-        public Calculator(Document document, BindableCollection<QuotaItemDisplayModel> quatoItems, BindableCollection<QuantityItemDisplayModel> quantityItems)
+        public Calculator(Document document, BindableCollection<QuotaItemDisplayModel> quotaItems, BindableCollection<QuantityItemDisplayModel> quantityItems)
         {
             _document = document;
             _quantityItems = quantityItems;
-            _quatoItems = quatoItems;
+            _quotaItems = quotaItems;
             _assembly = typeof(Document).Assembly;
         }
 
         public void Calculate()
         {
-            var currentAssmbelyName = $"QCUI.Services.SpecifiedMethod";
+            var specifiedMethodTypeName = "QCUI.Services.SpecifiedMethod";
             // A type name with no assembly part is looked up only in the calling assembly and
             // mscorlib, so SpecifiedMethod must live in this assembly.
-            Type calc = Type.GetType(currentAssmbelyName);
+            Type calc = Type.GetType(specifiedMethodTypeName);
 
             // An exception from an item leaves that item's Quantity unchanged. The other items are
             // still measured, and then the exceptions are passed on to the caller together.
@@ -84,8 +84,8 @@ namespace QCUI.Services
                         // The class is looked up first in Autodesk.Revit.DB and then in
                         // Autodesk.Revit.DB.Architecture. If neither has it, the quantity is left
                         // unchanged.
-                        string classNameP = $"Autodesk.Revit.DB.";
-                        string classname = classNameP + quantityItem.ClassName;
+                        string classNamePrefix = "Autodesk.Revit.DB.";
+                        string classname = classNamePrefix + quantityItem.ClassName;
                         Type type = _assembly.GetType(classname);
 
                         if (type != null)
@@ -95,8 +95,8 @@ namespace QCUI.Services
                         }
                         else
                         {
-                            classNameP = $"Autodesk.Revit.DB.Architecture.";
-                            classname = classNameP + quantityItem.ClassName;
+                            classNamePrefix = "Autodesk.Revit.DB.Architecture.";
+                            classname = classNamePrefix + quantityItem.ClassName;
                             type = _assembly.GetType(classname);
                             if (type != null)
                             {
@@ -143,7 +143,7 @@ namespace QCUI.Services
         }
 
         /// <summary>
-        /// For category -2001320, keywords are ignored and every element must be a FamilyInstance.
+        /// For structural framing, keywords are ignored and every element must be a FamilyInstance.
         /// </summary>
         private List<Element> CollectElems(Document document, int ofCategoryid, Type classType, List<string> keyWords,List<double> levelFilter)
         {
@@ -154,7 +154,7 @@ namespace QCUI.Services
             var elems = collector.OfClass(classType).OfCategoryId(cateId).ToList();
             
             // 对结构框架等特定类型过滤
-            if (ofCategoryid==-2001320)
+            if (ofCategoryid==(int)BuiltInCategory.OST_StructuralFraming)
             {
                 //只统计截面多边形为4边的结构框架
                 elems = elems.Where(x => (x as FamilyInstance).GetSweptProfile().GetSweptProfile().Curves.Size==4).ToList();

@@ -18,9 +18,9 @@ namespace QCUI.Services
         private string _title;
         private List<QuantityItemDisplayModel> _quantityItems = new List<QuantityItemDisplayModel>();
 
-        public ExcelExporter(List<QuantityItemDisplayModel> QuantityItems,string title)
+        public ExcelExporter(List<QuantityItemDisplayModel> quantityItems,string title)
         {
-            _quantityItems= QuantityItems;
+            _quantityItems= quantityItems;
             _title = title;
            
         }
@@ -47,7 +47,6 @@ namespace QCUI.Services
                 string colString = "H1";
                 var range = sheet.Range[col, colString];
                 range.Merge(0);
-                range = sheet.Range[col, colString];
                 range.HorizontalAlignment = Microsoft.Office.Interop.Excel.XlHAlign.xlHAlignCenter;
                 range.Font.Size = 22;
                 range.Font.Name = "黑体";
@@ -69,10 +68,9 @@ namespace QCUI.Services
                     col = "A2";
                     // For i = 1..8 this gives 'a'..'h'. Excel ranges ignore case, so the styled
                     // range grows from A2:A2 to A2:H2.
-                    var  strSheetCol = (char)(i - 1 + 97);
+                    var  strSheetCol = (char)('a' + i - 1);
                     colString = $"{strSheetCol}2";
                     Range range2 = sheet.Range[col, colString];
-                    range2 = sheet.Range[col, colString];
                     range2.Font.Size = 14;
                     range2.Font.Bold = true;
                     range2.Font.Name = "宋体";

@@ -23,8 +23,7 @@ namespace QCUI.Services
             // Stairs are picked by a substring of the element name, and CalSteelStairsArea uses a
             // different substring.
             List<Element> concreteStairs = CollectStairs().Where(x => x.Name.Contains("混凝土")).ToList();
-            var intiger = CalculateStairsArea(concreteStairs);
-            return intiger;
+            return CalculateStairsArea(concreteStairs);
         }
 
         private List<Element> CollectStairs()
@@ -85,7 +84,7 @@ namespace QCUI.Services
             double all = 0;
             // A family matching either keyword is counted once. The column and framing categories
             // are summed separately and the total is rounded to two decimals.
-            var structrualFamilyInstances
+            var structuralFamilyInstances
                 = _document.CollectAll<FamilyInstance>(BuiltInCategory.OST_StructuralColumns)
                     .Where(x => x.Symbol.FamilyName.Contains("龙骨") || x.Symbol.FamilyName.Contains("型钢"));
 
@@ -93,7 +92,7 @@ namespace QCUI.Services
                 = _document.CollectAll<FamilyInstance>(BuiltInCategory.OST_StructuralFraming)
                     .Where(x => x.Symbol.FamilyName.Contains("龙骨") || x.Symbol.FamilyName.Contains("型钢"));
 
-            all += structrualFamilyInstances.Sum(x => x.get_Parameter(BuiltInParameter.HOST_VOLUME_COMPUTED).AsDouble());
+            all += structuralFamilyInstances.Sum(x => x.get_Parameter(BuiltInParameter.HOST_VOLUME_COMPUTED).AsDouble());
             all += framingFamilyInstances.Sum(x => x.get_Parameter(BuiltInParameter.HOST_VOLUME_COMPUTED).AsDouble());
             return Math.Round(all, 2);
         }
@@ -111,9 +110,9 @@ namespace QCUI.Services
             var innerWalls1 = walls.Where(x => x.Name.Contains("内墙A"));
             var innerWalls2 = walls.Where(x => x.Name.Contains("内墙C"));
             double wallLength = outWalls.Sum(x => x.get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH).AsDouble());
-            double innerLenght1 = innerWalls1.Sum(x => x.get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH).AsDouble());
-            double innerLenght2 = innerWalls2.Sum(x => x.get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH).AsDouble());
-            return wallLength - innerLenght1 - innerLenght2;
+            double innerLength1 = innerWalls1.Sum(x => x.get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH).AsDouble());
+            double innerLength2 = innerWalls2.Sum(x => x.get_Parameter(BuiltInParameter.CURVE_ELEM_LENGTH).AsDouble());
+            return wallLength - innerLength1 - innerLength2;
         }
 
         /// <summary>
@@ -169,12 +168,12 @@ namespace QCUI.Services
             double windowArea = 0;
             foreach (FamilyInstance window in windowsInstances)
             {
-                FamilySymbol windowSymbole = window.Symbol;
+                FamilySymbol windowSymbol = window.Symbol;
 
                 // Width and height come from the type, not the instance, so instance-level size
                 // overrides are not seen.
-                double width = windowSymbole.get_Parameter(BuiltInParameter.WINDOW_WIDTH).AsDouble();
-                double height = windowSymbole.get_Parameter(BuiltInParameter.WINDOW_HEIGHT).AsDouble();
+                double width = windowSymbol.get_Parameter(BuiltInParameter.WINDOW_WIDTH).AsDouble();
+                double height = windowSymbol.get_Parameter(BuiltInParameter.WINDOW_HEIGHT).AsDouble();
                 var area = width * height;
                 windowArea += area;
             }
@@ -212,10 +211,10 @@ namespace QCUI.Services
             foreach (var floor in floors)
             {
                 var level = _document.GetElement(floor.LevelId) as Level;
-                var elevtion = level.Elevation;
+                var elevation = level.Elevation;
                 // Floors within 1 ft of this elevation in feet count, together with every
                 // extrusion roof in the model.
-                if (Math.Abs(elevtion - 15.74803149606299) < 1)
+                if (Math.Abs(elevation - 15.74803149606299) < 1)
                 {
                     floorUp += floor.get_Parameter(BuiltInParameter.HOST_AREA_COMPUTED).AsDouble();
                 }
@@ -280,10 +279,10 @@ namespace QCUI.Services
         /// </summary>
         public double CalCanopy1()
         {
-            var structuralFramings = _document.CollectAll<FamilyInstance>(BuiltInCategory.OST_GenericModel)
+            var canopies = _document.CollectAll<FamilyInstance>(BuiltInCategory.OST_GenericModel)
                 .Where(x => x.Symbol.FamilyName.Contains("混凝土"));
 
-            return structuralFramings.Sum(x => x.get_Parameter(BuiltInParameter.HOST_AREA_COMPUTED).AsDouble());
+            return canopies.Sum(x => x.get_Parameter(BuiltInParameter.HOST_AREA_COMPUTED).AsDouble());
         }
 
         /// <summary>
@@ -291,11 +290,11 @@ namespace QCUI.Services
         /// </summary>
         public double CalCanopy2()
         {
-            var structuralFramings = _document.CollectAll<FamilyInstance>(BuiltInCategory.OST_GenericModel)
+            var canopies = _document.CollectAll<FamilyInstance>(BuiltInCategory.OST_GenericModel)
                 .Where(x => x.Symbol.FamilyName.Contains("钢雨棚"));
 
 
-            return structuralFramings.Sum(x => x.get_Parameter(BuiltInParameter.HOST_AREA_COMPUTED).AsDouble());
+            return canopies.Sum(x => x.get_Parameter(BuiltInParameter.HOST_AREA_COMPUTED).AsDouble());
         }
 
 
@@ -313,10 +312,10 @@ namespace QCUI.Services
                 .OfClass(typeof(SpatialElement))
                 .Where(x => x.get_Parameter(BuiltInParameter.ROOM_NAME).AsString().Contains("主变室")).ToList();
 
-            var totalArea = rooms.Sum(x => x.get_Parameter(BuiltInParameter.ROOM_PERIMETER).AsDouble());
+            var totalPerimeter = rooms.Sum(x => x.get_Parameter(BuiltInParameter.ROOM_PERIMETER).AsDouble());
 
             var height = UnitConverter.MilliMetersToFeet(10650);
-            return totalArea * height;
+            return totalPerimeter * height;
         }
 
         /// <summary>
@@ -324,21 +323,21 @@ namespace QCUI.Services
         /// </summary>
         public double CalculateConstructorArea()
         {
-            var builds = _document.CollectAll<Wall>(BuiltInCategory.OST_Walls);
-            // With no walls, builds[0] and Max/Min would throw, so zero is returned first.
-            if (builds.Count < 1)
+            var walls = _document.CollectAll<Wall>(BuiltInCategory.OST_Walls);
+            // With no walls, walls[0] and Max/Min would throw, so zero is returned first.
+            if (walls.Count < 1)
                 return 0;
             // The first wall's width pads both spans. The box spans only the start points of the
             // wall location curves, so a wall's far end does not widen it.
-            double minDistance = builds[0].Width;
-            double maxX = builds.Max(x => (((LocationCurve)x.Location).Curve).GetEndPoint(0).X);
+            double padding = walls[0].Width;
+            double maxX = walls.Max(x => (((LocationCurve)x.Location).Curve).GetEndPoint(0).X);
 
-            double minX = builds.Min(x => (((LocationCurve)x.Location).Curve).GetEndPoint(0).X);
-            double maxY = builds.Max(x => (((LocationCurve)x.Location).Curve).GetEndPoint(0).Y);
-            double minY = builds.Min(x => (((LocationCurve)x.Location).Curve).GetEndPoint(0).Y);
+            double minX = walls.Min(x => (((LocationCurve)x.Location).Curve).GetEndPoint(0).X);
+            double maxY = walls.Max(x => (((LocationCurve)x.Location).Curve).GetEndPoint(0).Y);
+            double minY = walls.Min(x => (((LocationCurve)x.Location).Curve).GetEndPoint(0).Y);
             // Span-plus-padding product. For example, an X span of 30, a Y span of 20 and padding
             // of 1 give 31 × 21 = 651.
-            var area = (maxX - minX + minDistance) * (maxY - minY + minDistance);
+            var area = (maxX - minX + padding) * (maxY - minY + padding);
             return Math.Round(area, 2);
         }
 
@@ -349,13 +348,13 @@ namespace QCUI.Services
         {
             // Any structural column family name containing "钢" is included, which also covers the
             // names matched in CalSteelVolumn.
-            var structrualFamilyInstances
+            var structuralFamilyInstances
                 = _document.CollectAll<FamilyInstance>(BuiltInCategory.OST_StructuralColumns)
                     .Where(x => x.Symbol.FamilyName.Contains("钢"));
 
 
-            var area = structrualFamilyInstances.Sum(x => x.get_Parameter(BuiltInParameter.HOST_VOLUME_COMPUTED).AsDouble());
-            return area;
+            var volume = structuralFamilyInstances.Sum(x => x.get_Parameter(BuiltInParameter.HOST_VOLUME_COMPUTED).AsDouble());
+            return volume;
         }
 
         /// <summary>
@@ -363,13 +362,13 @@ namespace QCUI.Services
         /// </summary>
         public double CalSteelBeamVolumn()
         {
-            var structrualFamilyInstances
+            var structuralFamilyInstances
                 = _document.CollectAll<FamilyInstance>(BuiltInCategory.OST_StructuralFraming)
                     .Where(x => x.Symbol.FamilyName.Contains("钢"));
 
 
-            var area = structrualFamilyInstances.Sum(x => x.get_Parameter(BuiltInParameter.HOST_VOLUME_COMPUTED).AsDouble());
-            return area;
+            var volume = structuralFamilyInstances.Sum(x => x.get_Parameter(BuiltInParameter.HOST_VOLUME_COMPUTED).AsDouble());
+            return volume;
         }
 
         /// <summary>
@@ -378,9 +377,9 @@ namespace QCUI.Services
         /// <returns></returns>
         public double CalFoundationTemplate()
         {
-            Floor floorTargeet = _document.CollectAll<Floor>(BuiltInCategory.OST_Floors)
+            Floor floorTarget = _document.CollectAll<Floor>(BuiltInCategory.OST_Floors)
                 .FirstOrDefault(x => x.Name.Contains("筏板"));
-            if (floorTargeet == null)
+            if (floorTarget == null)
             {
                 return 0;
             }
@@ -389,7 +388,7 @@ namespace QCUI.Services
                 double aggregate = 0;
                 // Takes the six largest faces of the solid and drops those facing straight up or
                 // down, so only the side faces of the slab count towards the formwork.
-                var faces = GetSixFaces(GetFaces(floorTargeet));
+                var faces = GetSixFaces(GetFaces(floorTarget));
                 faces = faces.Where(x =>
                     !x.ComputeNormal(new UV()).IsAlmostEqualTo(new XYZ(0, 0, 1))
                     && !x.ComputeNormal(new UV()).IsAlmostEqualTo(new XYZ(0, 0, -1))).ToList();
@@ -406,12 +405,12 @@ namespace QCUI.Services
         private List<Face> GetSixFaces(List<Face> faces)
         {
             faces = faces.OrderByDescending(x => x.Area).ToList();
-            List<Face> topTwelvefaces = new List<Face>();
+            List<Face> topSixFaces = new List<Face>();
             try
             {
                 for (int i = 0; i < 6; i++)
                 {
-                    topTwelvefaces.Add(faces[i]);
+                    topSixFaces.Add(faces[i]);
                 }
             }
             catch
@@ -419,7 +418,7 @@ namespace QCUI.Services
                 // ignored
             }
 
-            return topTwelvefaces;
+            return topSixFaces;
         }
 
         /// <summary>
@@ -429,7 +428,7 @@ namespace QCUI.Services
         /// </summary>
         private List<Face> GetFaces(Element element)
         {
-            List<Face> firstTwelvefaces = new List<Face>();
+            List<Face> solidFaces = new List<Face>();
             GeometryElement geometry = element.get_Geometry(new Options());
             foreach (GeometryObject geom in geometry)
             {
@@ -438,12 +437,12 @@ namespace QCUI.Services
                 {
                     foreach (Face face in solid.Faces)
                     {
-                        firstTwelvefaces.Add(face);
+                        solidFaces.Add(face);
                     }
                 }
             }
 
-            return firstTwelvefaces;
+            return solidFaces;
         }
 
         /// <summary>
@@ -583,7 +582,7 @@ namespace QCUI.Services
                                 }
                             }
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
                             // ignored
                         }
@@ -696,10 +695,10 @@ namespace QCUI.Services
             }
 
             double elevationBottom = GetCushionBottomElevation();
-            var soilVloume = Math.Round(((elevationTop - elevationBottom) * cushionArea).CubicFeetToCubicMeters(), 2);
-            var soilVloumCubicMeter =
-                UnitUtils.Convert(soilVloume, DisplayUnitType.DUT_CUBIC_METERS, DisplayUnitType.DUT_CUBIC_FEET);
-            return soilVloumCubicMeter;
+            var soilVolume = Math.Round(((elevationTop - elevationBottom) * cushionArea).CubicFeetToCubicMeters(), 2);
+            var soilVolumeCubicFeet =
+                UnitUtils.Convert(soilVolume, DisplayUnitType.DUT_CUBIC_METERS, DisplayUnitType.DUT_CUBIC_FEET);
+            return soilVolumeCubicFeet;
         }
 
         private double GetTopographySurfaceElevation()
@@ -772,9 +771,9 @@ namespace QCUI.Services
             // term.
             var otherVolume = (CalculateConstructorArea() * (minZ - maxZ)).CubicFeetToCubicMeters();
             var discardEarth = Math.Round(volume1 + volume2 + otherVolume, 2);
-            var discardEarthCubicMeter =
+            var discardEarthCubicFeet =
                 UnitUtils.Convert(discardEarth, DisplayUnitType.DUT_CUBIC_METERS, DisplayUnitType.DUT_CUBIC_FEET);
-            return discardEarthCubicMeter;
+            return discardEarthCubicFeet;
         }
 
         /// <summary>
@@ -784,11 +783,11 @@ namespace QCUI.Services
         {
             // Both earth calculations run here, so every model query and exception they raise also
             // applies to this method.
-            double excavationVolumn = CalculateEarthExcavation();
+            double excavationVolume = CalculateEarthExcavation();
             double discardEarth = CalculateDiscardEarth();
-            var fillVolumen =
-                excavationVolumn - discardEarth;
-            return fillVolumen;
+            var fillVolume =
+                excavationVolume - discardEarth;
+            return fillVolume;
         }
     }
 }

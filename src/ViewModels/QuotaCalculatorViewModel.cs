@@ -93,8 +93,7 @@ namespace QCUI.ViewModels
                     var quantityItem = QuantityItems.FirstOrDefault(x => x.ItemName == item.QuantityItemName);
                     if (quantityItem == null)
                         continue;
-                    var q = quantityItem.Quantity;
-                    item.Quantity = q * item.Rate;
+                    item.Quantity = quantityItem.Quantity * item.Rate;
                 }
                 else if (item.Rate == -1)
                 {
@@ -103,8 +102,7 @@ namespace QCUI.ViewModels
                     var quantityItem = QuantityItems.FirstOrDefault(x => x.ItemName == item.ItemName);
                     if (quantityItem == null)
                         continue;
-                    var q = quantityItem.Quantity;
-                    item.Quantity = q;
+                    item.Quantity = quantityItem.Quantity;
                 }
             }
 
