@@ -87,7 +87,7 @@ namespace QCUI
 			/// and then 1 batch of 4. The callback fires after each batch. Because this is async
 			/// void, the caller gets control back at the first await and cannot observe exceptions.
 			/// </summary>
-			public async void Run(string targetUrl, string targetEndPointPrefix, Action p)
+			public async void Run(string targetUrl, string targetEndPointPrefix, Action batchDone)
 			{
 				List<Task> workGroup = new List<Task>();
 
@@ -100,7 +100,7 @@ namespace QCUI
 					if (workGroup.Count >= ConcurrentInterviews)
 					{
 						await Task.WhenAll(workGroup);
-						if (p != null) p();
+						if (batchDone != null) batchDone();
 						workGroup.Clear();
 					}
 
@@ -108,7 +108,7 @@ namespace QCUI
 				}
 
 				await Task.WhenAll(workGroup);
-				if (p != null) p();
+				if (batchDone != null) batchDone();
 
 				Running = false;
 			}

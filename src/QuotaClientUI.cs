@@ -288,11 +288,11 @@ namespace QCUI
                 {
                     var rootObject = JsonConvert.DeserializeObject<Dictionary<string, object>>(root.Value.ToString());
 
-                    var qq = new SurveyQuota { QuotaToken = quotaToken };
+                    var child = new SurveyQuota { QuotaToken = quotaToken };
 
-                    ParseQuotaJSon(qq, rootObject);
+                    ParseQuotaJSon(child, rootObject);
 
-                    q.Children.Add(qq);
+                    q.Children.Add(child);
                 }
                 else if (root.Key == "Cell")
                 {
