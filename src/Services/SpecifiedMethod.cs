@@ -509,6 +509,7 @@ namespace QCUI.Services
                 }
                 else if (IsEdgeColumn(column, columns))
                 {
+                    PlanarFace freeFace = null;
                     foreach (var face in solid.Faces)
                     {
                         var planarFace = face as PlanarFace;
@@ -519,6 +520,10 @@ namespace QCUI.Services
 
                         var filter = planarFace.GetNeighbors(_document).Excluding(new List<ElementId> { column.Id });
                         var elements = filter.ToElements();
+                        if (elements.Count == 0 && freeFace == null)
+                        {
+                            freeFace = planarFace;
+                        }
                         if (elements.Any(e => e is Wall))
                         {
                             columnArea += planarFace.Area;
@@ -535,9 +540,7 @@ namespace QCUI.Services
 
                     // On top of the wall-adjusted faces, an edge column also adds the full area of
                     // its first flat side face that no element touches.
-                    columnArea += solid.Faces.OfType<PlanarFace>().FirstOrDefault(f =>
-                        !f.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, 1)) && !f.FaceNormal.IsAlmostEqualTo(new XYZ(0, 0, -1))
-                        && f.GetNeighbors(_document).Excluding(new List<ElementId> { column.Id }).ToElements().Count == 0)?.Area ?? 0;
+                    columnArea += freeFace?.Area ?? 0;
                 }
                 else
                 {
